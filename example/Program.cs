@@ -54,7 +54,7 @@ static void Call(string[] words)
             : p.ParameterType == typeof(GameObject) ? GameObject.Find(words[i + 1]) : Convert.ChangeType(words[i + 1], p.ParameterType)).ToArray();
         object result = method.Invoke(target, args);
         if (method.ReturnType != typeof(void))
-            Console.WriteLine(result);
+            Console.WriteLine(result ?? "null");
         return;
     }
     Console.WriteLine("no such command: " + string.Join(" ", words));

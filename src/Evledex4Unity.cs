@@ -86,10 +86,12 @@ public class Evledex4Unity
 
   public void ShowBanner(string position)
   {
+    mAndroidAdClass.CallStatic("showBanner", mActivity, position);
   }
   public void CloseBanner()
   {
     Debug.Log("+++ Close banner For init");
+    mAndroidAdClass.CallStatic("closeBanner", mActivity);
   }
 
   public void FbShare()

@@ -52,6 +52,10 @@ namespace com.offsagree
             com.unity3d.player.UnityPlayer.UnitySendMessage(handleName, "handleResult", "1");
         }
 
+        public static void showBanner(object activity, string position) => Console.WriteLine("ad sdk: banner at " + position);
+
+        public static void closeBanner(object activity) => Console.WriteLine("ad sdk: banner closed");
+
         public static void showExitDialog(object activity, string text) => Console.WriteLine("ad sdk: exit dialog: " + text);
 
         public static void toast(string text) => Console.WriteLine("ad sdk: toast: " + text);

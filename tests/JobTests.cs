@@ -20,6 +20,7 @@ public class ByName : ITestCaseOrderer
 public class JobTests
 {
     static readonly TextWriter stdout = Console.Out;
+    static Evledex4Unity game => Evledex4Unity.Instance;
 
     // Runs act, then frames of 0.1 s for the given seconds; gives back what was printed meanwhile.
     static string Run(Action act, float seconds = 0.1f)
@@ -51,5 +52,140 @@ public class JobTests
         Assert.Contains("pay sdk: answers go to PayCallback", output);
         Assert.Same(AdVedioCallBack.Instance, GameObject.Find("AdVedioCallBack").GetComponent<AdVedioCallBack>());
         Assert.Same(AdPayCallback.Instance, GameObject.Find("PayCallback").GetComponent<AdPayCallback>());
+    }
+
+    [Fact]
+    public void J02_FullScreenAdNowOrAfterTheDelay()
+    {
+        Assert.Contains("ad sdk: full-screen ad 3", Run(() => game.AndroidFullAd("3"), 0));
+        Assert.DoesNotContain("full-screen ad 4", Run(() => game.ShowFullScreenAd("4"), 0.1f));
+        Assert.Contains("ad sdk: full-screen ad 4", Run(() => { }, 0.1f));
+        Assert.Contains("ad sdk: full-screen ad 12", Run(AdVedioCallBack.Instance.showDelayOver, 0.2f));
+    }
+
+    [Fact]
+    public void J03_FullScreenAdsAreSkippedOnceAdsAreFree()
+    {
+        string output = Run(() => { game.SetAdFree(); game.AndroidFullAd("3"); game.ShowFullScreenAd("4"); }, 0.2f);
+        int adsFree = PlayerPrefs.GetInt("IS_ADS_FREE", 0);
+        PlayerPrefs.SetInt("IS_ADS_FREE", 0);
+
+        Assert.Equal(1, adsFree);
+        Assert.DoesNotContain("full-screen ad", output);
+    }
+
+    [Fact]
+    public void J04_PauseAdAfterFiveSecondsWithoutATouchAndCancelledByStop()
+    {
+        AdVedioCallBack callBack = AdVedioCallBack.Instance;
+        game.HiddenVideoIcon();
+        Assert.DoesNotContain("full-screen ad 11", Run(callBack.stratPauseTimer, 4));
+        Assert.DoesNotContain("full-screen ad 11", Run(() => Host.Touch(700, 700), 4));
+        Assert.Contains("ad sdk: full-screen ad 11", Run(() => { }, 1.2f));
+        Assert.DoesNotContain("full-screen ad 11", Run(() => { callBack.stratPauseTimer(); callBack.stopPauseTimer(); }, 6));
+    }
+
+    [Fact]
+    public void J05_RewardedVideoRunsTheActionOnceOnResultOneOnly()
+    {
+        int rewards = 0;
+        string output = Run(() => { game.ShowVideoAd("7"); AdVedioCallBack.Instance.SetCallback(() => rewards++); });
+        AdVedioCallBack.Instance.handleResult("1");
+        Assert.Contains("ad sdk: video ad 7", output);
+        Assert.Equal(1, rewards);
+
+        AdVedioCallBack.Instance.SetCallback(() => rewards++);
+        AdVedioCallBack.Instance.handleResult("0");
+        AdVedioCallBack.Instance.handleResult("");
+        Assert.Equal(1, rewards);
+    }
+
+    [Fact]
+    public void J06_TapInsideAnIconPlaysVideoEighteenAndGrantsItsReward()
+    {
+        void Tap(Action show, string reward, string iconAfter)
+        {
+            show();
+            string output = Run(() => Host.Touch(100, 100), 0.2f);
+            Assert.Contains("ad sdk: video ad 18", output);
+            Assert.Contains("game: reward money " + reward, output);
+            Assert.Equal(iconAfter, game.curIconName);
+        }
+        Tap(game.showFreeMoneyIcon, "2500, gold 0, tickets 0, event tickets 0", "");
+        Tap(game.showVictoryRewardIcon, "0, gold 5, tickets 0, event tickets 0", "");
+        Tap(game.showFailRewardIcon, "4000, gold 0, tickets 0, event tickets 0", "");
+        Tap(game.showTicketEventIcon, "0, gold 0, tickets 0, event tickets 1", "ticketIcon");
+        Assert.Contains("ad sdk: video icon doublereward_icon in slot 14", Run(game.ShowVideoIcon, 0));
+    }
+
+    [Fact]
+    public void J06_TapOutsideAnIconGivesNothing()
+    {
+        game.showFreeMoneyIcon();
+        Assert.DoesNotContain("video ad", Run(() => Host.Touch(700, 700), 0.2f));
+        Assert.Equal("freeMoneyIcon", game.curIconName);
+    }
+
+    [Fact]
+    public void J07_ReadyRewardPopupFromThreeMinutesAtMostOnceInTwo()
+    {
+        game.show3MinRewardPopup();
+        Assert.NotEqual("readyRewardPopup", game.curIconName);
+        Run(() => { }, 181 - Time.realtimeSinceStartup);
+        game.show3MinRewardPopup();
+        Assert.Equal("readyRewardPopup", game.curIconName);
+        Run(() => Host.Touch(700, 700));
+        Assert.Equal("", game.curIconName);
+        Run(() => { }, 119);
+        game.show3MinRewardPopup();
+        Assert.Equal("", game.curIconName);
+
+        Run(() => { }, 1);
+        string output = Run(() => { game.show3MinRewardPopup(); Host.Touch(100, 100); }, 0.2f);
+        Assert.Contains("ad sdk: video ad 18", output);
+        Assert.Contains("game: reward money 0, gold 0, tickets 0, event tickets 0, 2 x Recovery Health, 2 x Slow motion", output);
+        Assert.Equal("", game.curIconName);
+    }
+
+    [Fact]
+    public void J08_GiftIconForTheStoredCountHiddenWhenOwned()
+    {
+        string[] icons = { "gift0", "gift1", "gift2" };
+        PlayerPrefs.SetInt("ADS_COUNT_gift", 1);
+        Assert.Contains("ad sdk: video icon gift1 in slot 19", Run(() => game.showGiftVideoIcon("gift", icons, false, 1, 2, 3, 4, true), 0));
+        Assert.Equal("gift", game.curIconName);
+
+        game.showGiftVideoIcon("gift", icons, true, 1, 2, 3, 4, true);
+        Assert.Equal(3, PlayerPrefs.GetInt("ADS_COUNT_gift", 0));
+        Assert.Equal("", game.curIconName);
+    }
+
+    [Fact]
+    public void J09_TheIconBeforeTheStoreComesBackAfterIt()
+    {
+        foreach (Action show in new Action[] { game.showFreeMoneyIcon, game.showFailRewardIcon })
+        {
+            show();
+            string icon = game.curIconName;
+            game.setBeforeOpenIcon();
+            game.HiddenVideoIcon();
+            game.showIconAfterCloseStore();
+            Assert.Equal(icon, game.curIconName);
+        }
+    }
+
+    [Fact]
+    public void J10_RewardCardsReachTheGamesCanvas()
+    {
+        Assert.Contains("game: reward money 1, gold 2, tickets 3, event tickets 4, 5 x Recovery Health, 6 x Slow motion", Run(() => game.giveRewardCards(1, 2, 3, 4, 5, 6), 0));
+        Assert.Equal("Slow motion", game.getCardRewardByName("Slow motion").name);
+        Assert.Null(game.getCardRewardByName("Fire ball"));
+    }
+
+    [Fact]
+    public void J12_BannerIsShownAndClosed()
+    {
+        Assert.Contains("ad sdk: banner at bottom", Run(() => game.ShowBanner("bottom"), 0));
+        Assert.Contains("ad sdk: banner closed", Run(game.CloseBanner, 0));
     }
 }
