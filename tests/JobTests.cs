@@ -6,6 +6,7 @@ using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
 using Xunit.Sdk;
+using sdecom.sdecohioff;
 
 // The tests share the one Evledex4Unity.Instance and the engine's clock, so they run in the order of their names.
 public class ByName : ITestCaseOrderer
@@ -183,9 +184,71 @@ public class JobTests
     }
 
     [Fact]
+    public void J11_PurchaseRunsTheCallbackOnceWithPayStrOnlyWhenPaid()
+    {
+        List<string> bought = new List<string>();
+        Assert.Contains("pay sdk: charge 3 gems: not paid", Run(() => { AdPayCallback.Instance.SetCallback(bought.Add); game.Pay(3, "gems"); }));
+        Assert.Empty(bought);
+
+        PayAlloyOff.paid = true;
+        try
+        {
+            Run(() => game.Pay(3, "gems"));
+            Run(() => game.Pay(3, "gems"));
+            Run(() => { AdPayCallback.Instance.SetCallback(bought.Add); game.Pay(4); });
+        }
+        finally
+        {
+            PayAlloyOff.paid = false;
+        }
+        AdPayCallback.Instance.SetCallback(bought.Add);
+        AdPayCallback.Instance.handleResult("");
+        Assert.Equal(new[] { "gems", "" }, bought);
+    }
+
+    [Fact]
     public void J12_BannerIsShownAndClosed()
     {
         Assert.Contains("ad sdk: banner at bottom", Run(() => game.ShowBanner("bottom"), 0));
         Assert.Contains("ad sdk: banner closed", Run(game.CloseBanner, 0));
+    }
+
+    [Fact]
+    public void J13_ExitDialogAndTheGamesYesNoDialog()
+    {
+        Assert.Contains("ad sdk: exit dialog: Are you sure exit game?", Run(game.ExitGame, 0));
+        string pressed = "";
+        game.showYesNoDialog("Quit", "Leave now?", "Yes", "No", () => pressed += "yes", () => pressed += "no");
+        AppExitManager.Instance.ModalDialog.PressYes();
+        Assert.Equal("yes", pressed);
+        AppExitManager.Instance.ModalDialog.PressNo();
+        Assert.Equal("yesno", pressed);
+    }
+
+    [Fact]
+    public void J14_ShareToastsAndTheRewardDialogReachTheAdSdk()
+    {
+        string output = Run(() => { game.FbShare(); game.ShowToast("saved"); game.Toast("offline"); game.ShowVideoRewardDlg(30); }, 0);
+        Assert.Contains("ad sdk: share to Facebook", output);
+        Assert.Contains("ad sdk: toast: saved", output);
+        Assert.Contains("ad sdk: alert dialog: offline", output);
+        Assert.Contains("ad sdk: alert dialog: Congratulations! Get a double rewards, Gold: 30", output);
+    }
+
+    [Fact]
+    public void J15_HelpersLogHideNamedChildrenAndGiveValuesBack()
+    {
+        GameObject root = new GameObject("root"), shown = new GameObject("shown"), hidden = new GameObject("hidden");
+        shown.transform.SetParent(root.transform);
+        hidden.transform.SetParent(root.transform);
+        string output = Run(() => { game.HideChildeByName(root, new[] { "hidden" }); game.LogGOsChildsName(root); game.LogComponetsName(root); }, 0);
+
+        Assert.True(root.activeSelf && shown.activeSelf);
+        Assert.False(hidden.activeSelf);
+        Assert.Contains("+++ GameObject root has childs as follow: \nroot\nshown\nhidden", output);
+        Assert.Contains("+++ GameObject root has components as follow: \nUnityEngine.Transform", output);
+        Assert.Equal("text", game.dealText("text"));
+        long now = (long)(DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds;
+        Assert.InRange(game.getFakeServerTime(), now - 1, now + 1);
     }
 }
