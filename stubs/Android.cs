@@ -99,7 +99,7 @@ namespace sdecom.sdecohioff
             Console.WriteLine("pay sdk: answers go to " + name);
         }
 
-        public static void doCharge(int payid) { doCharge(payid, ""); }
+        public static void doCharge(int payid) => doCharge(payid, "");
 
         public static void doCharge(int payid, string payStr)
         {
