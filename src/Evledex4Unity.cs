@@ -6,7 +6,7 @@ public class Evledex4Unity
 {
   #region AndroidPlugin
 
-  private readonly string AdndroidAdPackageName = "com.offsagree.OffAgreeAhead";
+  private readonly string AndroidAdClassName = "com.offsagree.OffAgreeAhead";
   private readonly string UnityPlayerName  = "com.unity3d.player.UnityPlayer";
   private readonly string AndroidPayClassName = "sdecom.sdecohioff.PayAlloyOff";
   private static Evledex4Unity mInstance;
@@ -49,7 +49,7 @@ public class Evledex4Unity
   private void Init()
   {
     if (mAndroidAdClass == null)
-      mAndroidAdClass = new AndroidJavaClass(AdndroidAdPackageName);
+      mAndroidAdClass = new AndroidJavaClass(AndroidAdClassName);
     if (mAndroidPayClass == null)
       mAndroidPayClass = new AndroidJavaClass(AndroidPayClassName);
 
