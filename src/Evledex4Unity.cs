@@ -359,23 +359,23 @@ public class Evledex4Unity
 
   public void giveRewardCards(int money, int gold, int tickets, int ticketsEvent, int recovery, int slow)
   {
-    GameObject object1 = UnityEngine.Object.Instantiate(Resources.Load("MercenariosPrefabs/CanvasUIRecompensa")) as GameObject;
-    if ((bool)object1)
+    GameObject canvasObject = UnityEngine.Object.Instantiate(Resources.Load("MercenariosPrefabs/CanvasUIRecompensa")) as GameObject;
+    if (canvasObject)
     {
-      CanvasUIRecompensa component = object1.GetComponent<CanvasUIRecompensa>();
-      List<DataCard> list = new List<DataCard>();
-      List<int> list2 = new List<int>();
+      CanvasUIRecompensa canvas = canvasObject.GetComponent<CanvasUIRecompensa>();
+      List<DataCard> cards = new List<DataCard>();
+      List<int> counts = new List<int>();
       if (recovery > 0)
       {
-        list.Add(getCardRewardByName("Recovery Health"));
-        list2.Add(recovery);
+        cards.Add(getCardRewardByName("Recovery Health"));
+        counts.Add(recovery);
       }
       if (slow > 0)
       {
-        list.Add(getCardRewardByName("Slow motion"));
-        list2.Add(slow);
+        cards.Add(getCardRewardByName("Slow motion"));
+        counts.Add(slow);
       }
-      component.CreateSortedCardsFromClosedList(money, gold, 0, 0, 0, 0, tickets, ticketsEvent, 0, list, list2);
+      canvas.CreateSortedCardsFromClosedList(money, gold, 0, 0, 0, 0, tickets, ticketsEvent, 0, cards, counts);
     }
   }
 
