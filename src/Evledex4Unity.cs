@@ -381,7 +381,6 @@ public class Evledex4Unity
 
   public DataCard getCardRewardByName(string name)
   {
-    DataCard dataCard = null;
     List<DataCard> cards = LoadCartas.allcards.cards;
     if (cards.Count > 0)
     {
@@ -397,7 +396,7 @@ public class Evledex4Unity
     {
       Instance.plusLog("CanvasUIRecompensa.CreateSortedCardsFromClosedList=null");
     }
-    return dataCard;
+    return null;
   }
 
   public void showYesNoDialog(string title, string description, string yesText, string noText, Action yesAct, Action noAct)
