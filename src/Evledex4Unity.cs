@@ -168,8 +168,7 @@ public class Evledex4Unity
   public long getFakeServerTime()
   {
     System.DateTime dtStart = new System.DateTime(1970, 1, 1);
-    long lTime = (System.DateTime.Now.Ticks - dtStart.Ticks) / 10000000;
-    return lTime;
+    return (System.DateTime.Now.Ticks - dtStart.Ticks) / System.TimeSpan.TicksPerSecond;
   }
 
   public void Toast(string msg)
