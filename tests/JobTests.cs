@@ -8,16 +8,16 @@ using Xunit.Abstractions;
 using Xunit.Sdk;
 using sdecom.sdecohioff;
 
-// The tests share the one Evledex4Unity.Instance and the engine's clock, so they run in the order of their names.
-public class ByName : ITestCaseOrderer
+// The tests share the one Evledex4Unity.Instance and the engine's clock, so they run in the order they are written.
+public class InWrittenOrder : ITestCaseOrderer
 {
     public IEnumerable<T> OrderTestCases<T>(IEnumerable<T> testCases) where T : ITestCase
     {
-        return testCases.OrderBy(t => t.TestMethod.Method.Name, StringComparer.Ordinal);
+        return testCases.OrderBy(t => t.TestMethod.Method.ToRuntimeMethod().MetadataToken);
     }
 }
 
-[TestCaseOrderer("ByName", "tests")]
+[TestCaseOrderer("InWrittenOrder", "tests")]
 public class JobTests
 {
     static readonly TextWriter stdout = Console.Out;
@@ -42,7 +42,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J01_StartUpMakesTheCallbackObjectsAndNamesThemToTheSdks()
+    public void StartUpMakesTheCallbackObjectsAndNamesThemToTheSdks()
     {
         string output = Run(() => { var unused = Evledex4Unity.Instance; }, 0);
 
@@ -56,7 +56,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J02_FullScreenAdNowOrAfterTheDelay()
+    public void FullScreenAdNowOrAfterTheDelay()
     {
         Assert.Contains("ad sdk: full-screen ad 3", Run(() => game.AndroidFullAd("3"), 0));
         Assert.DoesNotContain("full-screen ad 4", Run(() => game.ShowFullScreenAd("4"), 0.1f));
@@ -65,7 +65,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J03_FullScreenAdsAreSkippedOnceAdsAreFree()
+    public void FullScreenAdsAreSkippedOnceAdsAreFree()
     {
         string output = Run(() => { game.SetAdFree(); game.AndroidFullAd("3"); game.ShowFullScreenAd("4"); }, 0.2f);
         int adsFree = PlayerPrefs.GetInt("IS_ADS_FREE", 0);
@@ -76,7 +76,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J04_PauseAdAfterFiveSecondsWithoutATouchAndCancelledByStop()
+    public void PauseAdAfterFiveSecondsWithoutATouchAndCancelledByStop()
     {
         AdVedioCallBack callBack = AdVedioCallBack.Instance;
         game.HiddenVideoIcon();
@@ -87,7 +87,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J05_RewardedVideoRunsTheActionOnceOnResultOneOnly()
+    public void RewardedVideoRunsTheActionOnceOnResultOneOnly()
     {
         int rewards = 0;
         string output = Run(() => { game.ShowVideoAd("7"); AdVedioCallBack.Instance.SetCallback(() => rewards++); });
@@ -102,7 +102,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J06_TapInsideAnIconPlaysVideoEighteenAndGrantsItsReward()
+    public void TapInsideAnIconPlaysVideoEighteenAndGrantsItsReward()
     {
         void Tap(Action show, string reward, string iconAfter)
         {
@@ -120,7 +120,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J06_TapOutsideAnIconGivesNothing()
+    public void TapOutsideAnIconGivesNothing()
     {
         game.showFreeMoneyIcon();
         Assert.DoesNotContain("video ad", Run(() => Host.Touch(700, 700), 0.2f));
@@ -128,7 +128,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J07_ReadyRewardPopupFromThreeMinutesAtMostOnceInTwo()
+    public void ReadyRewardPopupFromThreeMinutesAtMostOnceInTwo()
     {
         game.show3MinRewardPopup();
         Assert.NotEqual("readyRewardPopup", game.curIconName);
@@ -149,7 +149,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J08_GiftIconForTheStoredCountHiddenWhenOwned()
+    public void GiftIconForTheStoredCountHiddenWhenOwned()
     {
         string[] icons = { "gift0", "gift1", "gift2" };
         PlayerPrefs.SetInt("ADS_COUNT_gift", 1);
@@ -162,7 +162,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J09_TheIconBeforeTheStoreComesBackAfterIt()
+    public void TheIconBeforeTheStoreComesBackAfterIt()
     {
         foreach (Action show in new Action[] { game.showFreeMoneyIcon, game.showFailRewardIcon })
         {
@@ -176,7 +176,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_RewardCardsReachTheGamesCanvas()
+    public void RewardCardsReachTheGamesCanvas()
     {
         Assert.Contains("game: reward money 1, gold 2, tickets 3, event tickets 4, 5 x Recovery Health, 6 x Slow motion", Run(() => game.giveRewardCards(1, 2, 3, 4, 5, 6), 0));
         Assert.Equal("Slow motion", game.getCardRewardByName("Slow motion").name);
@@ -184,7 +184,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_PurchaseRunsTheCallbackOnceWithPayStrOnlyWhenPaid()
+    public void PurchaseRunsTheCallbackOnceWithPayStrOnlyWhenPaid()
     {
         List<string> bought = new List<string>();
         Assert.Contains("pay sdk: charge 3 gems: not paid", Run(() => { AdPayCallback.Instance.SetCallback(bought.Add); game.Pay(3, "gems"); }));
@@ -207,14 +207,14 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_BannerIsShownAndClosed()
+    public void BannerIsShownAndClosed()
     {
         Assert.Contains("ad sdk: banner at bottom", Run(() => game.ShowBanner("bottom"), 0));
         Assert.Contains("ad sdk: banner closed", Run(game.CloseBanner, 0));
     }
 
     [Fact]
-    public void J13_ExitDialogAndTheGamesYesNoDialog()
+    public void ExitDialogAndTheGamesYesNoDialog()
     {
         Assert.Contains("ad sdk: exit dialog: Are you sure exit game?", Run(game.ExitGame, 0));
         string pressed = "";
@@ -226,7 +226,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J14_ShareToastsAndTheRewardDialogReachTheAdSdk()
+    public void ShareToastsAndTheRewardDialogReachTheAdSdk()
     {
         string output = Run(() => { game.FbShare(); game.ShowToast("saved"); game.Toast("offline"); game.ShowVideoRewardDlg(30); }, 0);
         Assert.Contains("ad sdk: share to Facebook", output);
@@ -236,7 +236,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J15_HelpersLogHideNamedChildrenAndGiveValuesBack()
+    public void HelpersLogHideNamedChildrenAndGiveValuesBack()
     {
         GameObject root = new GameObject("root"), shown = new GameObject("shown"), hidden = new GameObject("hidden");
         shown.transform.SetParent(root.transform);
